@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds the sprite arrays; this class only stores them.
+/// </summary>
+public class ManagerSpritesVignettes : MonoBehaviour {
+
+    public Sprite[] backgrounds;
+    public Sprite[] marc;
+
+}
