@@ -185,11 +185,12 @@ public static class Program {
 			Vignette room = DataGame.currentVignette;
 			Vector3 at = player.transform.position, seen = view.transform.position;
 			Console.WriteLine (Engine.time.ToString ("0.00") + " status player=(" + at.x.ToString ("0.00") + "," + at.y.ToString ("0.00")
-				+ ") room=" + (room == null ? "none" : room.name) + " battery=" + DataGame.batteryLife + " overlay=" + fade.spriteRenderer.color.a
+				+ ") facing=" + (player.transform.localScale.x < 0 ? "left" : "right") + " room=" + (room == null ? "none" : room.name) + " battery=" + DataGame.batteryLife + " overlay=" + fade.spriteRenderer.color.a
 				+ " tool=" + DataGame.haveTool + " key=" + DataGame.haveKey + " powerups=[" + string.Join (",", DataGame.currentPowerUp)
 				+ "] started=" + DataGame.gameStart + " finished=" + DataGame.gameFinished
 				+ " camera=(" + seen.x.ToString ("0.00") + "," + seen.y.ToString ("0.00") + ") dark="
-				+ (room == null ? "none" : room.dark01.color.a + "/" + room.dark02.color.a + "/" + room.dark03.color.a + "/" + room.dark04.color.a));
+				+ (room == null ? "none" : room.dark01.color.a + "/" + room.dark02.color.a + "/" + room.dark03.color.a + "/" + room.dark04.color.a
+					+ " notVisited=" + room.layerIsVisited.color.a));
 		}
 	}
 }
