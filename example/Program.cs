@@ -137,7 +137,7 @@ public static class Program {
 		movement.titleGame = Make ("TitleScreen", 0, 0);
 		movement.finisedGame = Hidden ("EndScreen", 0, 0);
 
-		GameObject view = Make ("Camera", -10, 2);
+		GameObject view = Make ("Camera", 0, 0);
 		view.transform.position = new Vector3 (-10, 2, -10);
 		view.AddComponent<Camera> ();
 		view.AddComponent<SmoothCamera2D> ().target = player.transform;
@@ -170,16 +170,13 @@ public static class Program {
 			}
 			int frames = 1;
 			string[] keys = words[0] == "-" ? new string[0] : words[0].Split ('+');
-			KeyCode key;
 			if (words.Length > 2 || (words.Length == 2 && !(int.TryParse (words[1], out frames) && frames > 0))
-				|| keys.Any (k => !(k.Length > 0 && char.IsLetter (k[0]) && Enum.TryParse (k, out key)))) {
+				|| keys.Except (Enum.GetNames (typeof(KeyCode))).Any ()) {
 				Console.WriteLine ("cannot read: " + line);
 				continue;
 			}
 			Engine.keys.Clear ();
-			foreach (string k in keys) {
-				Engine.keys.Add ((KeyCode) Enum.Parse (typeof(KeyCode), k));
-			}
+			Engine.keys.UnionWith (keys.Select (k => (KeyCode) Enum.Parse (typeof(KeyCode), k)));
 			Engine.Run (frames);
 
 			Vignette room = DataGame.currentVignette;
