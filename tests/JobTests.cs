@@ -126,12 +126,12 @@ public class JobTests {
 		Assert.Contains ("sound tubeSuction played", o[0]);
 		Assert.Contains ("Player animator isFalling=true", o[0]);
 		Assert.Equal ("right", Get (o[1], "facing"));
-		Assert.Equal ("-5.40", Get (o[2], "player").Split (',', ')')[1]);
+		Assert.Equal (-5.4f, At (o[2], "player")[1]);
 		Assert.Contains ("particles RoomC.emitterLWhite played", o[2]);
 		Assert.Contains ("particles RoomC.emitterRBlack stopped", o[2]);
 		Assert.Contains ("Player animator isJumping=true", o[3]);
 		Assert.Contains ("particles RoomB.emitterMBlack played", o[4]);
-		Assert.Equal ("0.00", Get (o[4], "player").Split (',', ')')[1]);
+		Assert.Equal (0f, At (o[4], "player")[1]);
 		Assert.Equal ("RoomB", Get (o[4], "room"));
 	}
 
@@ -142,7 +142,7 @@ public class JobTests {
 		Assert.Contains ("sound puertaBloqueada played", o[3]);
 		Assert.DoesNotContain ("puertaAbierta", o[3]);
 		Assert.DoesNotContain ("tubeSuction", o[5]);
-		Assert.Equal ("0.00", Get (o[6], "player").Split (',', ')')[1]);
+		Assert.Equal (0f, At (o[6], "player")[1]);
 	}
 
 	[Fact]
@@ -202,7 +202,7 @@ public class JobTests {
 		Assert.Contains ("FinalDoor animator ButtonEPressed=true", o[1]);
 		Assert.DoesNotContain ("FinalDoor hidden", o[2]);
 		Assert.Contains ("FinalDoor hidden", o[3]);
-		Assert.Equal ("-5.40", Get (o[6], "player").Split (',', ')')[1]);
+		Assert.Equal (-5.4f, At (o[6], "player")[1]);
 	}
 
 	[Fact]
