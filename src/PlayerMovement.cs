@@ -131,8 +131,8 @@ public class PlayerMovement : MonoBehaviour {
 			DataGame.haveKey = true;
 		}
 
-		// GetKey is true on every frame E is held, so the sound and Invoke can repeat. hideDoor
-		// deactivates the door 3.33 s after the open animation is triggered.
+		// GetKey is true on every frame E is held, so the flag is cleared to play the sound and
+		// Invoke once. hideDoor deactivates the door 3.33 s after the open animation is triggered.
 		if (DataGame.canOpenFinalDoor && Input.GetKey (KeyCode.E)) {
 			if(DataGame.haveKey){
 				DataGame.currentVignette.canMoveDown = true;
@@ -143,11 +143,12 @@ public class PlayerMovement : MonoBehaviour {
 				
 				Manager.Instance.puertaBloqueada.Play ();
 			}
+			DataGame.canOpenFinalDoor = false;
 		}
 
 		if (DataGame.canUseLever && Input.GetKey (KeyCode.E)) {
 			lever.Open ();
-			DataGame.canUseLever = true;
+			DataGame.canUseLever = false;
 		}
 
 		// Both this and the empty-battery check end the game through gameFinished.
@@ -355,14 +356,14 @@ public class PlayerMovement : MonoBehaviour {
 
 	void openLeftDoor (Collider2D collider) {
 		Manager.Instance.puerta.Play ();
-		DataGame.canOpenLeftDoor = true;
+		DataGame.canOpenLeftDoor = false;
 		DataGame.currentVignette.openLeftDoor ();
 	}
 
 	//estos dos metodos corresponden a la logica de abrir y cerrar puertas
 	void openRightDoor (Collider2D collider) {
 		Manager.Instance.puerta.Play ();
-		DataGame.canOpenRightDoor = true;
+		DataGame.canOpenRightDoor = false;
 		DataGame.currentVignette.openRightDoor ();
 	}
 

@@ -147,10 +147,10 @@ public class JobTests {
 
 	[Fact]
 	public void J8_InnerDoors () {
-		string[] o = Play ("E", "A 230", "E", "D 470", "E", "D 15", "A 50", "D 60");
+		string[] o = Play ("E", "A 230", "E", "D 470", "E 3", "D 15", "A 50", "D 60");
 		Assert.DoesNotContain ("puerta", o[2]);
 		Assert.DoesNotContain ("leftDoor", o[2]);
-		Assert.Contains ("sound puerta played", o[4]);
+		Assert.Single (Regex.Matches (o[4], "sound puerta played"));
 		Assert.Contains ("RoomA.rightDoor animator openDoor=true", o[4]);
 		Assert.True (At (o[5], "player")[0] > -0.5f);
 		Assert.Contains ("RoomA.rightDoor animator closeDoor=true", o[5]);
@@ -182,13 +182,13 @@ public class JobTests {
 
 	[Fact]
 	public void J11_ToolAndLever () {
-		string[] o = Play ("E", "D 100", "E", "A 50", "E", "D 50", "E");
+		string[] o = Play ("E", "D 100", "E", "A 50", "E", "D 50", "E 3");
 		Assert.Contains ("sound leverBlock played", o[2]);
 		Assert.DoesNotContain ("leverUse", o[2]);
 		Assert.DoesNotContain ("Key shown", o[2]);
 		Assert.Contains ("Tool hidden", o[4]);
 		Assert.Equal ("True", Get (o[4], "tool"));
-		Assert.Contains ("sound leverUse played", o[6]);
+		Assert.Single (Regex.Matches (o[6], "sound leverUse played"));
 		Assert.Contains ("Lever sprite leverOn", o[6]);
 		Assert.Contains ("MagnetAndKey hidden", o[6]);
 		Assert.Contains ("Magnet shown", o[6]);
@@ -197,8 +197,8 @@ public class JobTests {
 
 	[Fact]
 	public void J12_KeyAndFinalDoor () {
-		string[] o = Play (IntoRoomBWithKey, "D 320", "E", "- 160", "- 10", "D 100", "S", "- 70");
-		Assert.Contains ("sound puertaAbierta played", o[1]);
+		string[] o = Play (IntoRoomBWithKey, "D 320", "E 3", "- 160", "- 10", "D 100", "S", "- 70");
+		Assert.Single (Regex.Matches (o[1], "sound puertaAbierta played"));
 		Assert.Contains ("FinalDoor animator ButtonEPressed=true", o[1]);
 		Assert.DoesNotContain ("FinalDoor hidden", o[2]);
 		Assert.Contains ("FinalDoor hidden", o[3]);
