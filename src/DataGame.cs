@@ -9,7 +9,7 @@ using UnityEngine;
 public class DataGame : MonoBehaviour {
 
 	public static bool activePlayer = true;
-	public static bool cantUseElevator = false;
+	public static bool canUseElevator = false;
 	/// <summary>
 	/// Starts at 255 to match the 0–255 scale used by ManagerFade. CountDownTimer lowers it and
 	/// Battery triggers raise it.

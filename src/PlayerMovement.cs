@@ -85,7 +85,7 @@ public class PlayerMovement : MonoBehaviour {
 		}
 
 		// True only while the player is inside an Elevator trigger (see OnTriggerStay2D).
-		if (DataGame.cantUseElevator) {
+		if (DataGame.canUseElevator) {
 			if (Input.GetKey (KeyCode.W) && DataGame.currentVignette.CanMoveTop()) {
 				UpElevator ();
 			}
@@ -173,7 +173,7 @@ public class PlayerMovement : MonoBehaviour {
 	/// </summary>
 	void OnTriggerStay2D(Collider2D other) {
 		if (other.gameObject.tag == "Elevator") {
-			DataGame.cantUseElevator = true;
+			DataGame.canUseElevator = true;
 		}
 		if(other.gameObject.tag == "Machine"){
 			DataGame.canUseMachine = true;
@@ -248,7 +248,7 @@ public class PlayerMovement : MonoBehaviour {
 
 	void OnTriggerExit2D(Collider2D other) {
 		if (other.gameObject.tag == "Elevator") {
-			DataGame.cantUseElevator = false;
+			DataGame.canUseElevator = false;
 		}
 		if(other.gameObject.tag == "Machine"){
 			DataGame.canUseMachine = false;
