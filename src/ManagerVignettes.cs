@@ -7,9 +7,9 @@ public class ManagerVignettes : MonoBehaviour {
     /// <summary>
     /// Forwards the flag to every vignette, and an unassigned entry throws.
     /// </summary>
-    public void DisableElevators (bool disable) {
+    public void DisableElevators (bool active) {
         for(int c=0; c<vignettes.Length; c++) {
-            vignettes[c].DisableElevator(disable);
+            vignettes[c].DisableElevator(active);
         }
     }
 

@@ -126,10 +126,10 @@ public class Vignette : MonoBehaviour {
 		machineIsShow = !machineIsShow;
 	}
 
-	public void DisableElevator( bool disable )
+	public void DisableElevator( bool active )
 	{
 		// The argument is passed straight to SetActive, so true shows the elevator.
-		this.elevator.SetActive( disable );
+		this.elevator.SetActive( active );
 	}
 
 	public void VisiteVignette()
